@@ -1,0 +1,9 @@
+using System;
+
+namespace EldaTec
+{
+    public static class Const
+    {
+        public static readonly Version Zero = new Version();
+    }
+}

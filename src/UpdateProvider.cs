@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace EldaTec
+{
+    public static class UpdateProvider
+    {
+        private const string BundleUrl = "https://updates.example/release/bundle.zip";
+        private const string MainfestUrl = "https://updates.example/release/manifest.xml";
+
+        private static readonly HttpClient Client = new HttpClient();
+
+        public static async Task<Version> GetLatestVersionAsync()
+        {
+            string latest = await Client.GetStringAsync(MainfestUrl).ConfigureAwait(false);
+            return Version.TryParse(latest, out Version result) ? result : Const.Zero;
+        }
+
+        public static async Task<Stream> GetLatestVersionPackAsync(Action<int> progress)
+        { 
+            var client = new WebClient();
+            client.DownloadProgressChanged += (sender, e) =>
+            {
+                progress.Invoke(e.ProgressPercentage);
+            };
+
+            byte[] pack = await client.DownloadDataTaskAsync(BundleUrl);
+
+            return new MemoryStream(pack);
+        }
+    }
+}
