@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -8,8 +9,8 @@ namespace EldaTec
 {
     public static class UpdateProvider
     {
-        private const string BundleUrl = "https://updates.example/release/bundle.zip";
-        private const string MainfestUrl = "https://updates.example/release/manifest.xml";
+        private static readonly string BundleUrl = ConfigurationManager.AppSettings["BundleUrl"];
+        private static readonly string MainfestUrl = ConfigurationManager.AppSettings["ManifestUrl"];
 
         private static readonly HttpClient Client = new HttpClient();
 
