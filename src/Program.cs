@@ -9,7 +9,7 @@ namespace EldaTec
 {
     internal static class Program
     {
-        private static readonly Mutex single = new Mutex(true, "TORLATEC_LAUNCHER");
+        private static readonly Mutex single = new Mutex(false, "TORLATEC_LAUNCHER");
 
         [STAThread]
         private static void Main()
