@@ -50,6 +50,7 @@ namespace EldaTec
                     }
                     else
                     {
+                        Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                         file.ExtractToFile(filePath);
                     }
                 }

@@ -31,6 +31,7 @@ namespace EldaTec.Tests
                 Add(archive, "Torlatec.Bot.dll", File.ReadAllBytes(options.OutputAssembly));
                 archive.CreateEntry("data/");
                 Add(archive, "data/a.txt", Encoding.UTF8.GetBytes("a"));
+                Add(archive, "lib/b.txt", Encoding.UTF8.GetBytes("b"));
                 Add(archive, "../x.txt", Encoding.UTF8.GetBytes("x"));
             }
 
@@ -39,6 +40,7 @@ namespace EldaTec.Tests
 
             Assert.Equal(new Version(2, 1, 0, 0), ComponentManager.GetBotVersion());
             Assert.True(File.Exists(Path.Combine(botbase, "data", "a.txt")));
+            Assert.True(File.Exists(Path.Combine(botbase, "lib", "b.txt")));
             Assert.False(File.Exists(Path.Combine(botbase, "old.txt")));
             Assert.False(File.Exists(Path.Combine(botbases, "x.txt")));
         }
