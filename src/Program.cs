@@ -23,10 +23,17 @@ namespace EldaTec
             {
                 Version latest = Const.Zero;
                 var form = new LookingForNewVersionForm();
+                _ = form.Handle;
                 _ = Task.Run(async () =>
                 {
-                    latest = await UpdateProvider.GetLatestVersionAsync();
-                    form.Invoke(new Action(() => { form.Close(); }));
+                    try
+                    {
+                        latest = await UpdateProvider.GetLatestVersionAsync();
+                    }
+                    finally
+                    {
+                        form.Invoke(new Action(() => { form.Close(); }));
+                    }
                 });
 
                 Application.Run(form); 
@@ -37,21 +44,29 @@ namespace EldaTec
                 {
                     Stream bundle = null;
                     var updaterWnd = new UpdaterForm();
-                    _ = Task.Run(async () =>
+                    _ = updaterWnd.Handle;
+                    Task update = Task.Run(async () =>
                     {
-                        bundle = await UpdateProvider.GetLatestVersionPackAsync(
-                            percent =>
-                            {
-                                updaterWnd.Invoke(new Action(() => { updaterWnd.UpdateDownloadProgress(percent); }));
-                            });
+                        try
+                        {
+                            bundle = await UpdateProvider.GetLatestVersionPackAsync(
+                                percent =>
+                                {
+                                    updaterWnd.Invoke(new Action(() => { updaterWnd.UpdateDownloadProgress(percent); }));
+                                });
 
-                        updaterWnd.Invoke(new Action(() => { updaterWnd.UpdateUnpackProgress(100); }));
+                            updaterWnd.Invoke(new Action(() => { updaterWnd.UpdateUnpackProgress(100); }));
 
-                        ComponentManager.CleanUp();
-                        ComponentManager.UnpackVersion(bundle);
-                        updaterWnd.Invoke(new Action(() => updaterWnd.Close()));
+                            ComponentManager.CleanUp();
+                            ComponentManager.UnpackVersion(bundle);
+                        }
+                        finally
+                        {
+                            updaterWnd.Invoke(new Action(() => updaterWnd.Close()));
+                        }
                     });
                     Application.Run(updaterWnd);
+                    update.GetAwaiter().GetResult();
                 }
 
                 Process.Start("BotLauncher.exe");
