@@ -22,15 +22,17 @@ namespace EldaTec
 
         public static async Task<Stream> GetLatestVersionPackAsync(Action<int> progress)
         { 
-            var client = new WebClient();
-            client.DownloadProgressChanged += (sender, e) =>
+            using (var client = new WebClient())
             {
-                progress.Invoke(e.ProgressPercentage);
-            };
+                client.DownloadProgressChanged += (sender, e) =>
+                {
+                    progress.Invoke(e.ProgressPercentage);
+                };
 
-            byte[] pack = await client.DownloadDataTaskAsync(BundleUrl);
+                byte[] pack = await client.DownloadDataTaskAsync(BundleUrl);
 
-            return new MemoryStream(pack);
+                return new MemoryStream(pack);
+            }
         }
     }
 }
