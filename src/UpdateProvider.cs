@@ -10,13 +10,13 @@ namespace EldaTec
     public static class UpdateProvider
     {
         private static readonly string BundleUrl = ConfigurationManager.AppSettings["BundleUrl"];
-        private static readonly string MainfestUrl = ConfigurationManager.AppSettings["ManifestUrl"];
+        private static readonly string ManifestUrl = ConfigurationManager.AppSettings["ManifestUrl"];
 
         private static readonly HttpClient Client = new HttpClient();
 
         public static async Task<Version> GetLatestVersionAsync()
         {
-            string latest = await Client.GetStringAsync(MainfestUrl).ConfigureAwait(false);
+            string latest = await Client.GetStringAsync(ManifestUrl).ConfigureAwait(false);
             return Version.TryParse(latest, out Version result) ? result : Const.Zero;
         }
 
