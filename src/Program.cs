@@ -42,14 +42,13 @@ namespace EldaTec
                 
                 if (latest > current)
                 {
-                    Stream bundle = null;
                     var updaterWnd = new UpdaterForm();
                     _ = updaterWnd.Handle;
                     Task update = Task.Run(async () =>
                     {
                         try
                         {
-                            bundle = await UpdateProvider.GetLatestVersionPackAsync(
+                            Stream bundle = await UpdateProvider.GetLatestVersionPackAsync(
                                 percent =>
                                 {
                                     updaterWnd.Invoke(new Action(() => { updaterWnd.UpdateDownloadProgress(percent); }));
